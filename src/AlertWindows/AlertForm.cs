@@ -93,7 +93,60 @@ namespace AlertWindows
 			}
 		}
 
+		#region Show/hide mechanism
+
+		const int FadeSteps = 10;
+
+		public void StartShowing()
+		{
+			Bounds = fAlertBounds;
+			Opacity = (fTransition == AlertTransition.Fade ? 0 : fOpacity);
+			NativeMethods.SetWindowPos(Handle, NativeMethods.MinusOne, fAlertBounds.X, fAlertBounds.Y,
+				fAlertBounds.Width, fAlertBounds.Height, NativeMethods.Sixteen | NativeMethods.SixtyFour);
+			// Under Mono the call above only prints, so the window is shown through Windows Forms too.
+			Visible = true;
+			fTimer.Start();
+		}
+
+		void OnTimerTick(object sender, EventArgs e)
+		{
+			fTransitionStep++;
+			if (fPhase == 1)
+			{
+				// Fully shown: hold for the duration.
+				if (fTransitionStep * fTimer.Interval >= fDuration)
+				{
+					fPhase = 2;
+					fTransitionStep = 0;
+				}
+			}
+			else if (fTransition == AlertTransition.Fade && fTransitionStep < FadeSteps)
+			{
+				// Phase 0 fades in, phase 2 fades out.
+				int step = (fPhase == 0 ? fTransitionStep : FadeSteps - fTransitionStep);
+				Opacity = fOpacity * step / FadeSteps;
+			}
+			else if (fPhase == 0)
+			{
+				Opacity = fOpacity;
+				fPhase = 1;
+				fTransitionStep = 0;
+			}
+			else
+			{
+				fTimer.Stop();
+				fAlert.RequestClose();
+			}
+		}
+
+		#endregion
+
 		#region Overrides
+
+		protected override bool ShowWithoutActivation
+		{
+			get { return true; }
+		}
 
 		protected override void WndProc(ref Message m)
 		{

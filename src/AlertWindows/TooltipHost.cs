@@ -124,6 +124,96 @@ namespace AlertWindows {
         #region Methods
 
         /// <summary>
+        /// Asks for the tooltip text at a location in control coordinates.
+        /// </summary>
+        public event TooltipTextProvider GetToolTip {
+            add { _toolTipGraphicsDelegate += value; }
+            remove { _toolTipGraphicsDelegate -= value; }
+        }
+
+        /// <summary>
+        /// Whether a tip shows at once, or only once the pointer rests.
+        /// </summary>
+        public bool AutoPopEnabled {
+            get { return _smart; }
+            set { _smart = value; }
+        }
+
+        /// <summary>
+        /// Shows, keeps, or hides the tip for the text under the pointer.
+        /// </summary>
+        /// <param name="sender">The control, or the timer while the pointer rests.</param>
+        /// <param name="e">EventArgs.</param>
+        private void MouseMove(object sender, EventArgs e) {
+            if (_control == null || _toolTipGraphicsDelegate == null)
+                return;
+            string text = _toolTipGraphicsDelegate(_control.PointToClient(Control.MousePosition));
+            if (String.IsNullOrEmpty(text)) {
+                RemoveTip();
+            } else if (!_toolTip.Visible || text != _toolTip.Text) {
+                if (_smart || _toolTip.Visible || (sender == _toolTipDoubleClickTimer && text == _defaultText)) {
+                    ShowTip(text);
+                } else {
+                    _defaultText = text;
+                    _toolTipDoubleClickTimer.Stop();
+                    _toolTipDoubleClickTimer.Start();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the tip with the text just below and right of the pointer, without taking focus.
+        /// </summary>
+        /// <param name="text">The tooltip text.</param>
+        private void ShowTip(string text) {
+            _toolTipDoubleClickTimer.Stop();
+            _toolTip.Text = text;
+            Size size;
+            using (Graphics g = _toolTip.CreateGraphics())
+                size = Size.Ceiling(g.MeasureString(text, _toolTip.Font));
+            Rectangle bounds = new Rectangle(Control.MousePosition.X + 8, Control.MousePosition.Y + 18, size.Width + 6, size.Height + 4);
+            SetWindowPos(_toolTip.Handle, -1, bounds.X, bounds.Y, bounds.Width, bounds.Height, SWP_NOACTIVATE | SWP_SHOWWINDOW);
+            _toolTip.Bounds = bounds;
+            _toolTip.Visible = true;
+            _toolTip.Invalidate();
+        }
+
+        /// <summary>
+        /// Hides the tip and stops waiting for the pointer to rest.
+        /// </summary>
+        private void RemoveTip() {
+            _toolTipDoubleClickTimer.Stop();
+            _defaultText = String.Empty;
+            if (_toolTip != null && _toolTip.Visible) {
+                SetWindowPos(_toolTip.Handle, 0, 0, 0, 0, 0, SWP_NOACTIVATE | SWP_HIDEWINDOW | SWP_NOMOVE | SWP_NOSIZE);
+                _toolTip.Visible = false;
+            }
+        }
+
+        private void MouseLeave(object sender, EventArgs e) {
+            RemoveTip();
+        }
+
+        private void ToolTipMouseMove(object sender, MouseEventArgs e) {
+            RemoveTip();
+        }
+
+        private void ControlFontChanged(object sender, EventArgs e) {
+            _toolTip.Font = _control.Font;
+        }
+
+        private void ControlDisposed(object sender, EventArgs e) {
+            Dispose();
+        }
+
+        /// <summary>
+        /// Whether the OS has the drop-shadow class style (Windows XP or later).
+        /// </summary>
+        private bool UseDropShadow() {
+            return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= new Version(5, 1);
+        }
+
+        /// <summary>
         /// The borderless form that draws the tooltip.
         /// </summary>
         private partial class TooltipForm : Form {
@@ -174,6 +264,10 @@ namespace AlertWindows {
                 StartPosition = FormStartPosition.Manual;
             }
 
+            protected override bool ShowWithoutActivation {
+                get { return true; }
+            }
+
             /// <summary>
             /// Provides a required CreateParams value.
             /// </summary>
@@ -189,6 +283,15 @@ namespace AlertWindows {
             #endregion
 
             #region Methods
+
+            /// <summary>
+            /// Whether the user has drop shadows turned on.
+            /// </summary>
+            private static bool IsDropShadowEnabled() {
+                int enabled = 0;
+                SystemParametersInfo(SPI_GETDROPSHADOW, 0, ref enabled, 0);
+                return enabled != 0;
+            }
 
             protected override void Dispose(bool disposing) {
                 if (disposing)

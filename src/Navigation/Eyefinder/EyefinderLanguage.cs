@@ -5,7 +5,7 @@
  * validation, event or per-instance copy. The fields start with English defaults, and the
  * Localizable attribute marks the properties for designer localization.
  */
-namespace Navigation.Eyefinder
+namespace SOLNOZO.Eyefinder
 {
 	using System.ComponentModel;
 

@@ -8,7 +8,7 @@
  * request to show the control is filtered through SetVisibleCore, so it appears only while its
  * buddy pane is selected.
  */
-namespace Navigation.Eyefinder
+namespace SOLNOZO.Eyefinder
 {
 
 	using System;
@@ -57,7 +57,7 @@ namespace Navigation.Eyefinder
 			// The header font is created before RecalculatePanelRect runs at the end of the
 			// constructor, so that method never sees a null font. It is separate from the
 			// inherited Font, which only the sub-heading style uses.
-			panelFont = new Font("Tahoma", 12, FontStyle.Bold, GraphicsUnit.Document);
+			panelFont = new Font("Tahoma", 12, FontStyle.Bold, GraphicsUnit.Point);
 			SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
 			SetStyle(ControlStyles.ResizeRedraw, true);
 			SetStyle(ControlStyles.UserPaint, true);
@@ -386,9 +386,10 @@ namespace Navigation.Eyefinder
 			set
 			{
 				// The handler is detached from the old pane before the field is replaced, so that
-				// pane no longer changes this control's visibility. The Visible assignment
-				// afterwards runs SetVisibleCore again, so the control shows or hides at once to
-				// match the new pane.
+				// pane no longer changes this control's visibility. The SetVisibleCore call
+				// afterwards applies its rule again (a Visible assignment would skip it on a runtime
+				// where the value is unchanged), so the control shows or hides at once to match the
+				// new pane.
 				if (buddyPane != null)
 				{
 					buddyPane.RemoveStateChangedHandler(new EventHandler(BuddyPane_ActiveChanged));
@@ -398,7 +399,7 @@ namespace Navigation.Eyefinder
 				{
 					buddyPane.AddStateChangedHandler(new EventHandler(BuddyPane_ActiveChanged));
 				}
-				Visible = true;
+				SetVisibleCore(true);
 			}
 		}
 
@@ -426,7 +427,7 @@ namespace Navigation.Eyefinder
 		{
 			// Whenever the buddy pane's state changes, this applies the SetVisibleCore rule again,
 			// so the header shows if that pane is now selected and hides otherwise.
-			Visible = true;
+			SetVisibleCore(true);
 		}
 
 		private static bool enableSuppressMinSize = false;

@@ -4,7 +4,7 @@
  * Each single add or remove suspends the bar's layout, changes the collection, adjusts the bar's
  * state and then resumes layout. The bar therefore lays out once, with the final values.
  */
-namespace Navigation.Eyefinder
+namespace SOLNOZO.Eyefinder
 {
 
 	using System;

@@ -3,7 +3,7 @@
  * and draws a gripper over them. It uses the renderer, margin width and direction that are fixed
  * at construction, and every other message goes to the default window procedure.
  */
-namespace Navigation.Eyefinder
+namespace SOLNOZO.Eyefinder
 {
 	using System;
 	using System.Drawing;
@@ -27,6 +27,17 @@ namespace Navigation.Eyefinder
 			this.renderer = renderer;
 			this.marginWidth = marginWidth;
 			this.rtl = rtl;
+		}
+
+		/// <summary>
+		/// Paints the hooked window's frame through the renderer, over the window's whole bounds.
+		/// </summary>
+		/// <param name="g">The <see cref="Graphics"/> of the window's device context.</param>
+		private void DrawGripper(Graphics g)
+		{
+			NativeMethods.WindowRect rect;
+			NativeMethods.GetWindowRect(Handle, out rect);
+			renderer.DrawMenuBackground(g, new Rectangle(0, 0, rect.Right - rect.Left, rect.Bottom - rect.Top), marginWidth, rtl);
 		}
 
 		protected override void WndProc(ref Message m)

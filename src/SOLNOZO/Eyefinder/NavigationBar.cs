@@ -973,14 +973,14 @@ namespace SOLNOZO.Eyefinder
 						if(cls=="#32768")
 						{
 							// popup menu
-							PopupMenuWindow hook = new PopupMenuWindow(Renderer, 23, this.RightToLeft == RightToLeft.Yes);
+							NonClientPainter hook = new NonClientPainter(Renderer, 23, this.RightToLeft == RightToLeft.Yes);
 							hook.AssignHandle(m.Window);
 							wndprocs[m.Window.ToInt32()] = hook;
 						}
 
 						break;
 					case WM_DESTROY:
-						PopupMenuWindow prevHook = (PopupMenuWindow)wndprocs[m.Window.ToInt32()];
+						NonClientPainter prevHook = (NonClientPainter)wndprocs[m.Window.ToInt32()];
 						if(prevHook != null) prevHook.ReleaseHandle();
 						break;
 				}
@@ -1093,6 +1093,21 @@ namespace SOLNOZO.Eyefinder
 			{
 				this.nbar = navigationBar;
 				this.OwnerDraw = true;
+			}
+
+			/// <summary>
+			/// Creates the format that measures and draws an item's text with its &amp; hot-key shown.
+			/// </summary>
+			private StringFormat CreateHotkeyStringFormat()
+			{
+				StringFormat sf = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip);
+				sf.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
+				sf.LineAlignment = StringAlignment.Center;
+				if(nbar.RightToLeft == RightToLeft.Yes)
+				{
+					sf.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+				}
+				return sf;
 			}
 
 			protected override void OnMeasureItem(MeasureItemEventArgs e)

@@ -36,8 +36,8 @@ namespace SOLNOZO.Eyefinder.Alerts
 			alert.AddLayoutChangedHandler(new EventHandler(OnAlertRequestLayout));
 			fRenderer = renderer;
 			fHelp = new TooltipHost(this);
-			fHelp.GetShowHelp = false;
-			fHelp.GetHelpString += new TooltipHost.TooltipTextProvider(OnFetchCommandHelp);
+			fHelp.AutoPopEnabled = false;
+			fHelp.GetToolTip += new TooltipHost.TooltipTextProvider(OnFetchCommandHelp);
 			// Create the built-in close command, if the alert can be closed
 			if (alert.AllowClose)
 			{
@@ -296,12 +296,57 @@ namespace SOLNOZO.Eyefinder.Alerts
 			if (disposing)
 			{
 				fAlert.RemoveLayoutChangedHandler(new EventHandler(OnAlertRequestLayout));
-				fHelp.GetHelpString -= new TooltipHost.TooltipTextProvider(OnFetchCommandHelp);
+				fHelp.GetToolTip -= new TooltipHost.TooltipTextProvider(OnFetchCommandHelp);
 				fHelp.Dispose();
 				if (fCloseCommand != null)
 					fCloseCommand.Image.Dispose();
 			}
 			base.Dispose(disposing);
+		}
+
+		protected virtual void LayoutAlert()
+		{
+			const int margin = 4;
+			Rectangle client = ClientRectangle;
+			int textLeft = client.X + margin, textRight = client.Right - margin;
+			if (fCloseCommand != null)
+			{
+				fCloseCommand.Bounds = new Rectangle(client.Right - margin - 18, client.Y + margin, 18, 18);
+				textRight = fCloseCommand.Bounds.Left - margin;
+			}
+			fImageBounds = Rectangle.Empty;
+			if (fAlert.Image != null)
+			{
+				fImageBounds = new Rectangle(textLeft, client.Y + margin, fAlert.Image.Width, fAlert.Image.Height);
+				textLeft = fImageBounds.Right + margin + 2;
+			}
+			int top = client.Y + margin;
+			fHeaderBounds = new Rectangle(textLeft, top, textRight - textLeft, (fAlert.Header.Length > 0 ? Font.Height : 0));
+			Rectangle commandBounds = new Rectangle(textLeft, client.Bottom - margin - 18, textRight - textLeft,
+				(fAlert.Commands.Length > 0 ? 18 : 0));
+			top = fHeaderBounds.Bottom + (fHeaderBounds.Height > 0 ? 2 : 0);
+			fContentBounds = new Rectangle(textLeft, top, textRight - textLeft, commandBounds.Top - top);
+			fTextBounds = (fAlert.SupportsActivation ? Rectangle.Union(fHeaderBounds, fContentBounds) : Rectangle.Empty);
+			if (RightToLeft == RightToLeft.Yes)
+			{
+				// Mirror every bound about the client area's centre.
+				fImageBounds = Mirror(fImageBounds);
+				fHeaderBounds = Mirror(fHeaderBounds);
+				fContentBounds = Mirror(fContentBounds);
+				fTextBounds = Mirror(fTextBounds);
+				commandBounds = Mirror(commandBounds);
+				if (fCloseCommand != null)
+					fCloseCommand.Bounds = Mirror(fCloseCommand.Bounds);
+			}
+			LayoutCommands(commandBounds);
+			Invalidate();
+		}
+
+		Rectangle Mirror(Rectangle bounds)
+		{
+			if (bounds.IsEmpty)
+				return bounds;
+			return new Rectangle(ClientRectangle.Right - bounds.Right, bounds.Y, bounds.Width, bounds.Height);
 		}
 
 		void OnAlertRequestLayout(object sender, EventArgs e)

@@ -55,6 +55,15 @@ namespace SOLNOZO.Eyefinder.Alerts
 
 		#region Initialization and disposal
 
+		public DesktopAlert()
+		{
+			fAlertQueue = new ArrayList();
+			fRenderer = new Office2003Renderer();
+			fTransition = AlertTransition.Fade;
+			fDuration = 7000;
+			fOpacity = 0.8;
+		}
+
 		public DesktopAlert(IContainer container) : this()
 		{
 			container.Add(this);

@@ -809,6 +809,9 @@ namespace SOLNOZO.Eyefinder
 
 			if(mouseover && actionsButtonRect.Contains(e.X, e.Y))
 			{
+				// raise MouseDown first, so that the tooltip host hides the tip before the menu's loop runs
+				base.OnMouseDown(e);
+
 				// show overflow menu
 				ShowMoreNavigationButtons(new Point(actionsButtonRect.Right, actionsButtonRect.Y + actionsButtonRect.Height/2));
 				return;

@@ -172,6 +172,11 @@ namespace AlertWindows {
             using (Graphics g = _toolTip.CreateGraphics())
                 size = Size.Ceiling(g.MeasureString(text, _toolTip.Font));
             Rectangle bounds = new Rectangle(Control.MousePosition.X + 8, Control.MousePosition.Y + 18, size.Width + 6, size.Height + 4);
+            // Keep the tip on the screen: left of its right edge, above the pointer at its bottom.
+            Rectangle screen = Screen.FromPoint(Control.MousePosition).Bounds;
+            bounds.X = Math.Min(bounds.X, screen.Right - bounds.Width);
+            if (bounds.Bottom > screen.Bottom)
+                bounds.Y = Control.MousePosition.Y - bounds.Height - 2;
             SetWindowPos(_toolTip.Handle, -1, bounds.X, bounds.Y, bounds.Width, bounds.Height, SWP_NOACTIVATE | SWP_SHOWWINDOW);
             _toolTip.Bounds = bounds;
             _toolTip.Visible = true;

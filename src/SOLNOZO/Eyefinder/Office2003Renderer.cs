@@ -91,15 +91,7 @@ namespace SOLNOZO.Eyefinder
 		public void DrawHeader(Graphics graphics, Rectangle bounds, string text, Font font, Image image, bool rtl)
 		{
 			FillGradient(graphics, bounds, fHeaderLight, fHeaderDark, LinearGradientMode.Vertical);
-			Rectangle textBounds = Rectangle.Inflate(bounds, -4, 0);
-			if (image != null)
-			{
-				int x = (rtl ? textBounds.Right - image.Width : textBounds.X);
-				DrawImage(graphics, image, new Rectangle(x, bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height), false);
-				textBounds.Width -= image.Width + 4;
-				if (!rtl)
-					textBounds.X += image.Width + 4;
-			}
+			Rectangle textBounds = DrawLeadingImage(graphics, image, bounds, 4, rtl, false);
 			DrawText(graphics, text, font, Color.White, textBounds, rtl, HotkeyPrefix.Hide);
 		}
 
@@ -122,16 +114,7 @@ namespace SOLNOZO.Eyefinder
 		public void DrawContentPane(Graphics graphics, Rectangle bounds, DrawItemState state, NavigationPane pane, Font font, bool rtl)
 		{
 			bool disabled = (state & DrawItemState.Disabled) != 0;
-			Rectangle textBounds = Rectangle.Inflate(bounds, -6, 0);
-			Image image = pane.LargeImage;
-			if (image != null)
-			{
-				int x = (rtl ? textBounds.Right - image.Width : textBounds.X);
-				DrawImage(graphics, image, new Rectangle(x, bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height), disabled);
-				textBounds.Width -= image.Width + 6;
-				if (!rtl)
-					textBounds.X += image.Width + 6;
-			}
+			Rectangle textBounds = DrawLeadingImage(graphics, pane.LargeImage, bounds, 6, rtl, disabled);
 			DrawText(graphics, pane.Text, font, (disabled ? SystemColors.GrayText : pane.ForeColor), textBounds, rtl, HotkeyPrefix.Show);
 		}
 
@@ -150,9 +133,7 @@ namespace SOLNOZO.Eyefinder
 			if (image == null)
 				return;
 			Size size = (pane.SmallImage != null ? image.Size : new Size(16, 16));
-			Rectangle imageBounds = new Rectangle(bounds.X + (bounds.Width - size.Width) / 2,
-				bounds.Y + (bounds.Height - size.Height) / 2, size.Width, size.Height);
-			DrawImage(graphics, image, imageBounds, (state & DrawItemState.Disabled) != 0);
+			DrawImage(graphics, image, Centered(bounds, size), (state & DrawItemState.Disabled) != 0);
 		}
 
 		public void DrawGripper(Graphics graphics, Rectangle bounds)
@@ -198,8 +179,7 @@ namespace SOLNOZO.Eyefinder
 				DrawFrame(graphics, bounds, fMenuHighlightBorder);
 			}
 			if (image != null)
-				DrawImage(graphics, image, new Rectangle(bounds.X + (bounds.Width - image.Width) / 2,
-					bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height), false);
+				DrawImage(graphics, image, Centered(bounds, image.Size), false);
 		}
 
 		public void DrawMenuItem(Graphics graphics, Rectangle bounds, Font font, string text, Image image, DrawItemState state, int marginWidth, StringFormat format, bool rtl)
@@ -213,7 +193,7 @@ namespace SOLNOZO.Eyefinder
 					graphics.FillRectangle(brush, highlight);
 				DrawFrame(graphics, highlight, fMenuHighlightBorder);
 			}
-			Rectangle check = new Rectangle(margin.X + (margin.Width - 20) / 2, bounds.Y + (bounds.Height - 20) / 2, 20, 20);
+			Rectangle check = Centered(margin, new Size(20, 20));
 			if ((state & DrawItemState.Checked) != 0)
 			{
 				using (SolidBrush brush = new SolidBrush(fCheckedLight))
@@ -320,6 +300,29 @@ namespace SOLNOZO.Eyefinder
 					format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
 				graphics.DrawString(text, font, brush, bounds, format);
 			}
+		}
+
+		static Rectangle Centered(Rectangle bounds, Size size)
+		{
+			return new Rectangle(bounds.X + (bounds.Width - size.Width) / 2, bounds.Y + (bounds.Height - size.Height) / 2,
+				size.Width, size.Height);
+		}
+
+		/// <summary>
+		/// Draws the image, if any, vertically centred at the leading side, and returns the bounds
+		/// left for the text.
+		/// </summary>
+		static Rectangle DrawLeadingImage(Graphics graphics, Image image, Rectangle bounds, int gap, bool rtl, bool disabled)
+		{
+			Rectangle textBounds = Rectangle.Inflate(bounds, -gap, 0);
+			if (image == null)
+				return textBounds;
+			int x = (rtl ? textBounds.Right - image.Width : textBounds.X);
+			DrawImage(graphics, image, new Rectangle(x, bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height), disabled);
+			textBounds.Width -= image.Width + gap;
+			if (!rtl)
+				textBounds.X += image.Width + gap;
+			return textBounds;
 		}
 
 		static void DrawImage(Graphics graphics, Image image, Rectangle bounds, bool disabled)

@@ -65,6 +65,7 @@ namespace Eyefinder.Tests
 			Assert.Same(picture, Display(alerts).Alert.Image);
 			Assert.Equal(RightToLeft.No, Window(alerts).RightToLeft);
 			alerts.Dispose();
+			owner.Dispose();
 		}
 
 		[Fact]

@@ -304,7 +304,7 @@ namespace SOLNOZO.Eyefinder.Alerts
 			base.Dispose(disposing);
 		}
 
-		protected virtual void LayoutAlert()
+		void LayoutAlert()
 		{
 			const int margin = 4;
 			Rectangle client = ClientRectangle;

@@ -41,9 +41,15 @@ namespace Eyefinder.Tests
 		{
 			Form owner = new Form();
 			owner.RightToLeft = RightToLeft.Yes;
+			TextBox focused = new TextBox();
+			owner.Controls.Add(focused);
+			owner.Show();
+			focused.Focus();
 			DesktopAlert alerts = HeldAlerts();
 			alerts.OwnerForm = owner;
 			alerts.ShowAlert("New mail");
+			Application.DoEvents();
+			Assert.True(focused.Focused);
 			Rectangle area = Screen.PrimaryScreen.WorkingArea;
 			Assert.Equal(new Rectangle(area.Right - 339, area.Bottom - 84, 329, 74), Window(alerts).Bounds);
 			Assert.True(Window(alerts).Visible);

@@ -171,7 +171,10 @@ namespace Eyefinder.Tests
 		{
 			NavigationBar bar = ShowBar(3, 1);
 			object tips = Get(bar, "tipManager");
+			Control focused = bar.SelectedPane.Controls[0];
+			focused.Focus();
 			Assert.Equal("P0", TipAt(bar, tips, Center(bar.Pane("P0").PaneBounds())));
+			Assert.True(focused.Focused);
 			Assert.Equal(EyefinderLanguage.ConfigureButtonsText, TipAt(bar, tips, Center(bar.ActionsButtonBounds())));
 			// A large button has no tip: the empty text hides the one shown.
 			Cursor.Position = bar.PointToScreen(Center(bar.Pane("P2").PaneBounds()));

@@ -15,6 +15,7 @@ namespace AlertWindows
 		static class NativeMethods
 		{
 			public const int WmMouseActivate = 0x21;
+			public const int WmSetFocus = 0x07;
 			public const int MaNoActivate = 3;
 			public const int Sixteen = 0x10;
 			public const int SixtyFour = 0x40;
@@ -154,6 +155,8 @@ namespace AlertWindows
 			{
 				m.Result = new IntPtr(NativeMethods.MaNoActivate);
 			}
+			else if (m.Msg == NativeMethods.WmSetFocus && Control.FromHandle(m.WParam) != null)
+				Control.FromHandle(m.WParam).Focus(); // Mono focuses every form it shows: give the focus back
 			else
 				base.WndProc(ref m);
 		}

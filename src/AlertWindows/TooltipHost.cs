@@ -233,6 +233,8 @@ namespace AlertWindows {
 
             private const int SPI_GETDROPSHADOW = 0x1024;
 
+            private const int WM_SETFOCUS = 0x0007;
+
             [System.Runtime.InteropServices.DllImport("user32.dll")]
             private static extern bool SystemParametersInfo(int uAction, int uParam, ref int lpvParam, int fuWinIni);
 
@@ -271,6 +273,13 @@ namespace AlertWindows {
 
             protected override bool ShowWithoutActivation {
                 get { return true; }
+            }
+
+            protected override void WndProc(ref Message m) {
+                if (m.Msg == WM_SETFOCUS && Control.FromHandle(m.WParam) != null)
+                    Control.FromHandle(m.WParam).Focus(); // Mono focuses every form it shows: give the focus back
+                else
+                    base.WndProc(ref m);
             }
 
             /// <summary>

@@ -180,6 +180,10 @@ namespace Eyefinder.Tests
 			Cursor.Position = bar.PointToScreen(Center(bar.Pane("P2").PaneBounds()));
 			Mouse(bar, "Move", Center(bar.Pane("P2").PaneBounds()));
 			Assert.False(((Form)Get(tips, "_toolTip")).Visible);
+			// Selecting another pane hides the focused control: the tip hands the focus to the form.
+			bar.SelectedPane = bar.Pane("P1");
+			Assert.Equal("P0", TipAt(bar, tips, Center(bar.Pane("P0").PaneBounds())));
+			Assert.True(bar.FindForm().ContainsFocus);
 			bar.FindForm().Dispose();
 		}
 

@@ -156,7 +156,7 @@ namespace AlertWindows
 				m.Result = new IntPtr(NativeMethods.MaNoActivate);
 			}
 			else if (m.Msg == NativeMethods.WmSetFocus && Control.FromHandle(m.WParam) != null)
-				Control.FromHandle(m.WParam).Focus(); // Mono focuses every form it shows: give the focus back
+				Control.FromHandle(m.WParam).TopLevelControl.Focus(); // Mono focuses every form it shows: give the focus back
 			else
 				base.WndProc(ref m);
 		}

@@ -277,7 +277,7 @@ namespace AlertWindows {
 
             protected override void WndProc(ref Message m) {
                 if (m.Msg == WM_SETFOCUS && Control.FromHandle(m.WParam) != null)
-                    Control.FromHandle(m.WParam).Focus(); // Mono focuses every form it shows: give the focus back
+                    Control.FromHandle(m.WParam).TopLevelControl.Focus(); // Mono focuses every form it shows: give the focus back
                 else
                     base.WndProc(ref m);
             }

@@ -70,16 +70,20 @@ namespace SOLNOZO.Eyefinder
 		/// <param name="disposing">**true** if managed resources should be disposed; otherwise, **false**.</param>
 		protected override void Dispose(bool disposing)
 		{
-			// The image assigned through Image and the renderer held in the renderer field are
-			// both disposed with this control. That field holds either the lazily created default
-			// or one passed to SetActiveRenderer. A renderer borrowed from a NavigationBar is
-			// never stored here, so it is not disposed.
+			// The image assigned through Image, the header font and the renderer held in the
+			// renderer field are all disposed with this control. That field holds either the lazily
+			// created default or one passed to SetActiveRenderer. A renderer borrowed from a
+			// NavigationBar is never stored here, so it is not disposed.
 			if (disposing)
 			{
 				// Dispose local resources.
 				if (panelImage != null)
 				{
 					panelImage.Dispose();
+				}
+				if (panelFont != null)
+				{
+					panelFont.Dispose();
 				}
 				if (renderer != null)
 				{
@@ -229,6 +233,11 @@ namespace SOLNOZO.Eyefinder
 			}
 			set
 			{
+				// The replaced font is disposed here, and the new one is disposed with this control.
+				if (panelFont != null && panelFont != value)
+				{
+					panelFont.Dispose();
+				}
 				panelFont = value;
 				RecalculatePanelRect();
 			}

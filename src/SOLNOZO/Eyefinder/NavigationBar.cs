@@ -684,10 +684,10 @@ namespace SOLNOZO.Eyefinder
 					child.Bounds = pr;
 
 				}
-				this.skippingLayout = false;
 			}
-			catch
+			finally
 			{
+				this.skippingLayout = false;
 			}
 			
 			// repaint
@@ -892,7 +892,11 @@ namespace SOLNOZO.Eyefinder
 			Image uparrow = Image.FromStream(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("SOLNOZO.Eyefinder.Resources.uparrow.gif"));
 			Image downarrow = Image.FromStream(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("SOLNOZO.Eyefinder.Resources.downarrow.gif"));
 			
-			// clear all existing contents
+			// dispose the last showing's items and their images, and clear all existing contents
+			for(int i = contextMenu.MenuItems.Count - 1; i >= 0; --i)
+			{
+				contextMenu.MenuItems[i].Dispose();
+			}
 			contextMenu.MenuItems.Clear();
 			
 			OwnerDrawMenuItem more = new OwnerDrawMenuItem(this, EyefinderLanguage.MoreButtonsText);
@@ -985,6 +989,7 @@ namespace SOLNOZO.Eyefinder
 					case WM_DESTROY:
 						NonClientPainter prevHook = (NonClientPainter)wndprocs[m.Window.ToInt32()];
 						if(prevHook != null) prevHook.ReleaseHandle();
+						wndprocs.Remove(m.Window.ToInt32());
 						break;
 				}
 			}
@@ -1096,6 +1101,14 @@ namespace SOLNOZO.Eyefinder
 			{
 				this.nbar = navigationBar;
 				this.OwnerDraw = true;
+			}
+			protected override void Dispose(bool disposing)
+			{
+				if(disposing && MenuImage != null)
+				{
+					MenuImage.Dispose();
+				}
+				base.Dispose(disposing);
 			}
 
 			/// <summary>

@@ -125,7 +125,7 @@ namespace SOLNOZO.Eyefinder.Alerts
 					state = DrawItemState.None;
 					if (ActiveCommand == command)
 						state |= DrawItemState.HotLight;
-					if (fCommandPressed)
+					if (fCommandPressed && ActiveCommand == command)
 						state |= DrawItemState.Selected;
 					fRenderer.DrawAlertCommand(e.Graphics, command.Bounds, Font, command.Text, command.Image, state);
 				}
@@ -134,7 +134,7 @@ namespace SOLNOZO.Eyefinder.Alerts
 				state = DrawItemState.None;
 				if (ActiveCommand == fCloseCommand)
 					state |= DrawItemState.HotLight;
-				if (fCommandPressed)
+				if (fCommandPressed && ActiveCommand == fCloseCommand)
 					state |= DrawItemState.Selected;
 				fRenderer.DrawAlertCommand(e.Graphics, fCloseCommand.Bounds, Font, fCloseCommand.Text,
 					fCloseCommand.Image, state);
@@ -240,7 +240,7 @@ namespace SOLNOZO.Eyefinder.Alerts
 						{
 							top += 18;
 							left = commandBounds.X;
-							if (top + 18 >= commandBounds.Bottom)
+							if (top + 18 > commandBounds.Bottom)
 								full = true;
 						}
 					}

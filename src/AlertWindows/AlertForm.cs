@@ -17,9 +17,9 @@ namespace AlertWindows
 			public const int WmMouseActivate = 0x21;
 			public const int WmSetFocus = 0x07;
 			public const int MaNoActivate = 3;
-			public const int Sixteen = 0x10;
-			public const int SixtyFour = 0x40;
-			public const int MinusOne = -1;
+			public const int SwpNoActivate = 0x10;
+			public const int SwpShowWindow = 0x40;
+			public const int HwndTopmost = -1;
 			public const int WmNcLButtonDown = 0xA1;
 			public const int HtCaption = 2;
 
@@ -102,8 +102,8 @@ namespace AlertWindows
 		{
 			Bounds = fAlertBounds;
 			Opacity = (fTransition == AlertTransition.Fade ? 0 : fOpacity);
-			NativeMethods.SetWindowPos(Handle, NativeMethods.MinusOne, fAlertBounds.X, fAlertBounds.Y,
-				fAlertBounds.Width, fAlertBounds.Height, NativeMethods.Sixteen | NativeMethods.SixtyFour);
+			NativeMethods.SetWindowPos(Handle, NativeMethods.HwndTopmost, fAlertBounds.X, fAlertBounds.Y,
+				fAlertBounds.Width, fAlertBounds.Height, NativeMethods.SwpNoActivate | NativeMethods.SwpShowWindow);
 			// Under Mono the call above only prints, so the window is shown through Windows Forms too.
 			Visible = true;
 			fTimer.Start();

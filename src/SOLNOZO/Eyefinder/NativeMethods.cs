@@ -30,7 +30,7 @@ namespace SOLNOZO.Eyefinder {
 		public static extern bool UnhookWindowsHookEx(IntPtr hHook);
 
 		[DllImport("user32.dll")]
-		public static extern int CallNextHookEx(IntPtr hHook, int hc, IntPtr nCode, ref CallWndProcData cwp);
+		public static extern int CallNextHookEx(IntPtr hHook, int nCode, IntPtr wParam, ref CallWndProcData cwp);
 
 		[DllImport("user32.dll")]
 		public static extern int GetClassName(IntPtr hWnd, [Out] StringBuilder s, int n);

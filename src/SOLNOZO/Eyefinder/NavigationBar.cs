@@ -328,7 +328,7 @@ namespace SOLNOZO.Eyefinder
 		private Font headerFont;
 		private Font paneFont;
 		private NavigationPane hotPane;
-		private IntPtr hollerback = IntPtr.Zero;
+		private IntPtr hookHandle = IntPtr.Zero;
 		private ContextMenu contextMenu;
 		private Hashtable wndprocs;
 		private Rectangle headerRect;
@@ -572,8 +572,8 @@ namespace SOLNOZO.Eyefinder
 				headerRect.Height = headerFont.Height + 5;
 
 				// figure out maximum image sizes
-				int maxlgw = 16;
-				int maxsmh = 16;
+				int maxLargeHeight = 16;
+				int maxSmallWidth = 16;
 
 				// iterate through the children
 				foreach(Control child in Controls)
@@ -582,24 +582,24 @@ namespace SOLNOZO.Eyefinder
 					NavigationPane pane = (NavigationPane)child;
 
 					// make sure the large image exists and is the largest
-					if(pane.LargeImage != null && pane.LargeImage.Height > maxlgw)
+					if(pane.LargeImage != null && pane.LargeImage.Height > maxLargeHeight)
 					{
-						maxlgw = pane.LargeImage.Height;
+						maxLargeHeight = pane.LargeImage.Height;
 					}
 
 					// make sure the small image exists and is the largest
-					if(pane.SmallImage != null && pane.SmallImage.Width > maxsmh)
+					if(pane.SmallImage != null && pane.SmallImage.Width > maxSmallWidth)
 					{
-						maxsmh = pane.SmallImage.Width;
+						maxSmallWidth = pane.SmallImage.Width;
 					}
 				}
 				// add border and margin
-				maxlgw += 8;
-				maxsmh += 6;
+				maxLargeHeight += 8;
+				maxSmallWidth += 6;
 
 				this.panesRect = bounds;
-				this.panesRect.Y = bounds.Bottom - maxlgw;
-				this.panesRect.Height = maxlgw;
+				this.panesRect.Y = bounds.Bottom - maxLargeHeight;
+				this.panesRect.Height = maxLargeHeight;
 
 				// chevron bounds
 				this.actionsButtonRect = panesRect;
@@ -622,8 +622,8 @@ namespace SOLNOZO.Eyefinder
 						if(paneIndex <= ShowPanes)
 						{	
 							r = bounds;
-							r.Y = bounds.Bottom - (maxlgw * visibleLargePanes);
-							r.Height=maxlgw;
+							r.Y = bounds.Bottom - (maxLargeHeight * visibleLargePanes);
+							r.Height=maxLargeHeight;
 
 							pane.isFooter = false;
 
@@ -637,14 +637,14 @@ namespace SOLNOZO.Eyefinder
 							r.Y += 1;
 							r.Height -= 1;
 
-							r.X = bounds.Right - (maxsmh*smallCount) - actionsButtonRect.Width;
+							r.X = bounds.Right - (maxSmallWidth*smallCount) - actionsButtonRect.Width;
 					
 							if(!this.drawactionsbutton)
 							{
 								r.X += this.actionsButtonRect.Width;
 							}
 
-							r.Width = maxsmh;
+							r.Width = maxSmallWidth;
 
 							pane.isFooter = true;
 
@@ -666,7 +666,7 @@ namespace SOLNOZO.Eyefinder
 
 				// gripper bounds
 				this.gripperBounds = bounds;
-				this.gripperBounds.Y = bounds.Bottom - (maxlgw * (ShowPanes + 1)) - gripperHeight;
+				this.gripperBounds.Y = bounds.Bottom - (maxLargeHeight * (ShowPanes + 1)) - gripperHeight;
 				this.gripperBounds.Height = gripperHeight;
 				
 				
@@ -911,7 +911,7 @@ namespace SOLNOZO.Eyefinder
 			OwnerDrawMenuItem options = new OwnerDrawMenuItem(this, EyefinderLanguage.PaneOptionsText);
 			options.Click +=new EventHandler(ShowNavigationPaneOptionsButton_Click);
 
-			OwnerDrawMenuItem pane = new OwnerDrawMenuItem(this, EyefinderLanguage.AddRemoveButtonsText);
+			OwnerDrawMenuItem addRemove = new OwnerDrawMenuItem(this, EyefinderLanguage.AddRemoveButtonsText);
 			
 			
 			// fill in the menu items
@@ -921,7 +921,7 @@ namespace SOLNOZO.Eyefinder
 								  more,
 								  less,
 								  options,
-								  pane
+								  addRemove
 							  });
 			
 			// fill in overflow
@@ -932,29 +932,29 @@ namespace SOLNOZO.Eyefinder
 			{
 				if(Controls[i] is NavigationPane)
 				{
-					NavigationPane pane2 = (NavigationPane)Controls[i];
+					NavigationPane pane = (NavigationPane)Controls[i];
 					PaneMenuItem item = new PaneMenuItem(this);
-					item.Text = pane2.Text;
-					item.TargetPane = pane2;
-					item.Checked = pane2.Listed;
+					item.Text = pane.Text;
+					item.TargetPane = pane;
+					item.Checked = pane.Listed;
 					item.Click += new EventHandler(DisplayButton_Click);
-					pane.MenuItems.Add(item);
-					if(pane2.SmallImage != null)
+					addRemove.MenuItems.Add(item);
+					if(pane.SmallImage != null)
 					{
-						item.MenuImage = new Bitmap(pane2.SmallImage, new Size(16,16));
+						item.MenuImage = new Bitmap(pane.SmallImage, new Size(16,16));
 					}
-					else if(pane2.LargeImage != null)
+					else if(pane.LargeImage != null)
 					{
-						item.MenuImage = new Bitmap(pane2.LargeImage, new Size(16,16));
+						item.MenuImage = new Bitmap(pane.LargeImage, new Size(16,16));
 					}
 				}
 			}
 
 			// display context menu
 			NativeMethods.HookCallback theDelegate = new NativeMethods.HookCallback( OnMenu );
-			this.hollerback = NativeMethods.SetWindowsHookEx(WH_CALLWNDPROC, theDelegate, IntPtr.Zero, NativeMethods.GetWindowThreadProcessId(this.Handle, 0));
+			this.hookHandle = NativeMethods.SetWindowsHookEx(WH_CALLWNDPROC, theDelegate, IntPtr.Zero, NativeMethods.GetWindowThreadProcessId(this.Handle, 0));
 			contextMenu.Show(this, pos);
-			if(this.hollerback != IntPtr.Zero) NativeMethods.UnhookWindowsHookEx(this.hollerback);
+			if(this.hookHandle != IntPtr.Zero) NativeMethods.UnhookWindowsHookEx(this.hookHandle);
 			GC.KeepAlive(theDelegate);
 			uparrow.Dispose();
 			downarrow.Dispose();
@@ -969,7 +969,7 @@ namespace SOLNOZO.Eyefinder
 
 		private int OnMenu(int code, IntPtr wParam, ref NativeMethods.CallWndProcData m)
 		{
-			if(code == (int) 0)
+			if(code == 0)
 			{
 				switch(m.Message)
 				{
@@ -993,7 +993,7 @@ namespace SOLNOZO.Eyefinder
 						break;
 				}
 			}
-			return NativeMethods.CallNextHookEx(hollerback, code, wParam, ref m);
+			return NativeMethods.CallNextHookEx(hookHandle, code, wParam, ref m);
 		}
 		protected override void OnMouseUp(MouseEventArgs e)
 		{

@@ -23,7 +23,7 @@ namespace SOLNOZO.Eyefinder
 		/// <see cref="NavigationPaneCollection"/> class.
 		/// </summary>
 		/// <param name="parent">The <see cref="NavigationBar"/> to contain the collection.</param>
-		public NavigationPaneCollection(NavigationBar parent) : base((Control) parent)
+		public NavigationPaneCollection(NavigationBar parent) : base(parent)
 		{
 			// Store the owning NavigationBar to provide easier access.
 			owningNavigationBar = parent;
@@ -88,8 +88,7 @@ namespace SOLNOZO.Eyefinder
 			if (owningNavigationBar.SelectedPane == value)
 			{
 				// We have to select a different page.
-				NavigationPane newPane = owningNavigationBar.GetFirstPane();
-				owningNavigationBar.SelectedPane = newPane;
+				owningNavigationBar.SelectedPane = owningNavigationBar.GetFirstPane();
 			}
 			owningNavigationBar.ResumeLayout();
 		}

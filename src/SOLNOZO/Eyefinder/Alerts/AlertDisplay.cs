@@ -143,8 +143,7 @@ namespace SOLNOZO.Eyefinder.Alerts
 
 		void CheckActiveCommand(Point position)
 		{
-			AlertCommand testCommand = GetCommandAt(position);
-			ActiveCommand = testCommand;
+			ActiveCommand = GetCommandAt(position);
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)

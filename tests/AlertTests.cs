@@ -37,7 +37,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void A1_ShowAlertOpensAWindowAtTheBottomRightOrAtLocation()
+		public void ShowAlertOpensAWindowAtTheBottomRightOrAtLocation()
 		{
 			Form owner = new Form();
 			owner.RightToLeft = RightToLeft.Yes;
@@ -75,7 +75,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void A2_FadeRisesHoldsAndFallsWhileNoneShowsAtOpacity()
+		public void FadeRisesHoldsAndFallsWhileNoneShowsAtOpacity()
 		{
 			DesktopAlert alerts = new DesktopAlert();
 			alerts.Duration = 1000;
@@ -111,7 +111,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void A3_AlertsShownWhileOneIsUpWaitInTurn()
+		public void AlertsShownWhileOneIsUpWaitInTurn()
 		{
 			DesktopAlert alerts = HeldAlerts();
 			Alert first = new Alert(), second = new Alert();
@@ -135,7 +135,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void A4_ClickingTheTextOrACommandActivates()
+		public void ClickingTheTextOrACommandActivates()
 		{
 			DesktopAlert alerts = HeldAlerts();
 			Alert alert = AlertWithCommand("Read me");
@@ -169,7 +169,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void A5_TheCloseButtonClosesWithoutActivatingAndTipsNameTheButtons()
+		public void TheCloseButtonClosesWithoutActivatingAndTipsNameTheButtons()
 		{
 			DesktopAlert alerts = HeldAlerts();
 			Alert alert = AlertWithCommand("Read me");
@@ -191,7 +191,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void A6_AMovedWindowSetsTheLocationForLaterAlerts()
+		public void AMovedWindowSetsTheLocationForLaterAlerts()
 		{
 			DesktopAlert alerts = HeldAlerts();
 			alerts.ShowAlert("Moved");
@@ -205,7 +205,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void A7_ChangesWhileShownRelayOut()
+		public void ChangesWhileShownRelayOut()
 		{
 			DesktopAlert alerts = HeldAlerts();
 			Alert alert = new Alert();
@@ -229,7 +229,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void A8_SettingsAreCheckedAndClamped()
+		public void SettingsAreCheckedAndClamped()
 		{
 			DesktopAlert alerts = new DesktopAlert();
 			Assert.Equal(AlertTransition.Fade, alerts.Transition);

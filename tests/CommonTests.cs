@@ -12,7 +12,7 @@ namespace Eyefinder.Tests
 	public class CommonTests
 	{
 		[Fact]
-		public void C1_AnAssignedStringReachesMenuTooltipAndCloseButton()
+		public void AnAssignedStringReachesMenuTooltipAndCloseButton()
 		{
 			string more = EyefinderLanguage.MoreButtonsText, configure = EyefinderLanguage.ConfigureButtonsText,
 				close = EyefinderLanguage.CloseAlertText;
@@ -40,7 +40,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void C2_WithoutAVisualStyleThePaletteComesFromSystemColors()
+		public void WithoutAVisualStyleThePaletteComesFromSystemColors()
 		{
 			Assert.Null(typeof(Office2003Renderer).Assembly.GetType("SOLNOZO.Eyefinder.ThemeQuery")
 				.GetMethod("GetThemeColorName", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null));

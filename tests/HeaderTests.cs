@@ -23,7 +23,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void H1_MainHeadingLaysChildrenOutBelowTheStripThatATallImageGrows()
+		public void MainHeadingLaysChildrenOutBelowTheStripThatATallImageGrows()
 		{
 			HeaderControl header = ShowHeader(HeaderStyle.MainHeading);
 			int strip = header.HeaderFont.Height + 5;
@@ -42,7 +42,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void H2_SubHeadingDrawsADividerWithChildrenBelow()
+		public void SubHeadingDrawsADividerWithChildrenBelow()
 		{
 			HeaderControl header = ShowHeader(HeaderStyle.SubHeading);
 			int strip = header.Font.Height + 6;
@@ -57,7 +57,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void H3_BuddyPaneHeaderShowsOnlyWhileItsPaneIsSelected()
+		public void BuddyPaneHeaderShowsOnlyWhileItsPaneIsSelected()
 		{
 			NavigationBar bar = ShowBar(3, 1);
 			HeaderControl header = new HeaderControl();
@@ -78,7 +78,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void H4_SetActiveRendererReplacesTheHeadersOwn()
+		public void SetActiveRendererReplacesTheHeadersOwn()
 		{
 			HeaderControl header = new HeaderControl();
 			Assert.Throws<ArgumentException>(() => header.SetActiveRenderer(null));

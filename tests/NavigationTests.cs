@@ -11,7 +11,7 @@ namespace Eyefinder.Tests
 	public class NavigationTests
 	{
 		[Fact]
-		public void N1_BarLaysOutHeaderLargeButtonsGripperAndFooter()
+		public void BarLaysOutHeaderLargeButtonsGripperAndFooter()
 		{
 			NavigationBar bar = ShowBar(7, 2);
 			Assert.Equal(DockStyle.Left, bar.Dock);
@@ -42,7 +42,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N2_ClickingButtonsSelectsPanesUnlessCancelledOrDisabled()
+		public void ClickingButtonsSelectsPanesUnlessCancelledOrDisabled()
 		{
 			NavigationBar bar = ShowBar(4, 2);
 			int changed = 0;
@@ -76,7 +76,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N3_DraggingTheGripperChangesShowPanesByWholeButtons()
+		public void DraggingTheGripperChangesShowPanesByWholeButtons()
 		{
 			NavigationBar bar = ShowBar(4, 1);
 			int buttonHeight = bar.Pane("P3").PaneBounds().Height;
@@ -97,7 +97,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N4_ShowMoreAndFewerButtonsChangeShowPanesAndDisableAtTheEnds()
+		public void ShowMoreAndFewerButtonsChangeShowPanesAndDisableAtTheEnds()
 		{
 			NavigationBar bar = ShowBar(2, 1);
 			WithMenu(bar, delegate(Menu menu)
@@ -118,7 +118,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N5_NavigationPaneOptionsRaisesItsEvent()
+		public void NavigationPaneOptionsRaisesItsEvent()
 		{
 			NavigationBar bar = ShowBar(2, 1);
 			int raised = 0;
@@ -129,7 +129,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N6_AddOrRemoveButtonsListsEveryPaneAndTogglesListed()
+		public void AddOrRemoveButtonsListsEveryPaneAndTogglesListed()
 		{
 			NavigationBar bar = ShowBar(3, 3);
 			bar.Pane("P1").Listed = false;
@@ -151,7 +151,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N7_PanesThatDontFitFollowASeparatorAndSelect()
+		public void PanesThatDontFitFollowASeparatorAndSelect()
 		{
 			NavigationBar bar = ShowBar(8, 2);
 			WithMenu(bar, delegate(Menu menu)
@@ -167,7 +167,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N8_TooltipsShowFooterPaneTextAndConfigureButtons()
+		public void TooltipsShowFooterPaneTextAndConfigureButtons()
 		{
 			NavigationBar bar = ShowBar(3, 1);
 			object tips = Get(bar, "tipManager");
@@ -188,7 +188,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N9_AltAndTheMnemonicSelectsAListedPane()
+		public void AltAndTheMnemonicSelectsAListedPane()
 		{
 			NavigationBar bar = ShowBar(3, 1);
 			bar.Pane("P1").Text = "&Calendar";
@@ -202,7 +202,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N10_CollectionRules()
+		public void CollectionRules()
 		{
 			NavigationBar bar = ShowBar(0, 0);
 			Assert.Throws<ArgumentException>(() => bar.Controls.Add(new Button()));
@@ -225,7 +225,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N11_PaneAndBarChangesRelayOut()
+		public void PaneAndBarChangesRelayOut()
 		{
 			NavigationBar bar = ShowBar(3, 2);
 			bar.Pane("P2").LargeImage = new Bitmap(40, 40);
@@ -245,7 +245,7 @@ namespace Eyefinder.Tests
 		}
 
 		[Fact]
-		public void N12_SetActiveRendererReplacesAndDisposesTheOld()
+		public void SetActiveRendererReplacesAndDisposesTheOld()
 		{
 			NavigationBar bar = ShowBar(1, 1);
 			Assert.Throws<ArgumentException>(() => bar.SetActiveRenderer(null));

@@ -37,9 +37,9 @@ namespace AlertWindows {
         private bool _disposed = false;
 
         /// <summary>
-        /// The graphics delegate for the tooltips.
+        /// The provider of the tooltip text.
         /// </summary>
-        private TooltipTextProvider _toolTipGraphicsDelegate;
+        private TooltipTextProvider _toolTipTextProvider;
 
         /// <summary>
         /// The tooltip form handling graphics.
@@ -127,8 +127,8 @@ namespace AlertWindows {
         /// Asks for the tooltip text at a location in control coordinates.
         /// </summary>
         public event TooltipTextProvider GetToolTip {
-            add { _toolTipGraphicsDelegate += value; }
-            remove { _toolTipGraphicsDelegate -= value; }
+            add { _toolTipTextProvider += value; }
+            remove { _toolTipTextProvider -= value; }
         }
 
         /// <summary>
@@ -145,9 +145,9 @@ namespace AlertWindows {
         /// <param name="sender">The control, or the timer while the pointer rests.</param>
         /// <param name="e">EventArgs.</param>
         private void MouseMove(object sender, EventArgs e) {
-            if (_control == null || _toolTipGraphicsDelegate == null)
+            if (_control == null || _toolTipTextProvider == null)
                 return;
-            string text = _toolTipGraphicsDelegate(_control.PointToClient(Control.MousePosition));
+            string text = _toolTipTextProvider(_control.PointToClient(Control.MousePosition));
             if (String.IsNullOrEmpty(text)) {
                 RemoveTip();
             } else if (!_toolTip.Visible || text != _toolTip.Text) {
